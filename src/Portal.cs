@@ -1,0 +1,92 @@
+using UnityEngine;
+
+public class Portal : MonoBehaviour {
+
+	public Transform m_entry;
+	public Transform m_exit;
+	public Transform m_teleporter;
+	public RotateAround m_rotateEntry;
+	public RotateAround m_rotateExit;
+
+	public AudioSource m_sound;
+	public AudioSource m_pop;
+
+	private Vector3 m_originalTeleporterPos;
+	private int m_state;
+
+	void Start ()
+	{
+		m_originalTeleporterPos = m_teleporter.position;
+	}
+
+	/// <summary>
+	/// 0 means idle and back at start, 1 means drawing toward the entry, 2 means hidden and
+	/// travelling to the exit.
+	/// </summary>
+	public void SetState(int state)
+	{
+		switch(state)
+		{
+		case 0:
+			m_teleporter.position = m_originalTeleporterPos;
+			m_rotateEntry.enabled = false;
+			m_rotateExit.enabled = false;
+			break;
+		case 1:
+			m_sound.Play();
+			m_rotateEntry.enabled = true;
+			m_rotateExit.enabled = true;
+			break;
+		case 2:
+			GameManager.Instance.m_character.SetAnimationSpeed(0);
+			m_teleporter.GetComponentInChildren<SkinnedMeshRenderer>().enabled = false;
+			MeshRenderer[] meshes = m_teleporter.GetComponentsInChildren<MeshRenderer>();
+			for (int i = 0; i < meshes.Length; ++i)
+			{
+				meshes[i].enabled = false;
+			}
+			m_pop.Play();
+			break;
+		}
+
+		m_state = state;
+	}
+
+	void Update () {
+
+		switch (m_state)
+		{
+		case 0:// nothing;
+			break;
+		case 1:// moving to entry
+			Vector3 target = m_entry.position + Vector3.up*0.6f;
+			// Lerp by deltaTime slows near the target, so reaching it relies on the 0.3 and 0.1
+			// thresholds.
+			m_teleporter.position = Vector3.Lerp(m_teleporter.position, target, Time.deltaTime);
+			if ((m_teleporter.position-target).magnitude < 0.3f)
+			{
+				SetState(2);
+			}
+			break;
+		case 2: // moving to exit
+			target = m_exit.position + Vector3.up*0.6f;
+			m_teleporter.position = Vector3.Lerp(m_teleporter.position, target, Time.deltaTime);
+			if ((m_teleporter.position-target).magnitude < 0.1f)
+			{
+				GameManager.Instance.m_character.SetAnimationSpeed(1);
+				m_teleporter.GetComponentInChildren<SkinnedMeshRenderer>().enabled = true;
+				MeshRenderer[] meshes = m_teleporter.GetComponentsInChildren<MeshRenderer>();
+				for (int i = 0; i < meshes.Length; ++i)
+				{
+					meshes[i].enabled = true;
+				}
+				// The cycle is released before the state returns to 0, which puts the teleporter
+				// back at its start.
+				GameManager.Instance.m_cycle.DetachFromPortal(this);
+				SetState(0);
+			}
+			break;
+		default: break;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SlabMovingTrigger : MonoBehaviour
+{
+    public SlabMoving m_slabToTrigger;
+
+
+    /// <summary>
+    /// Only colliders on layer 9 fire the slab; subclasses may override this.
+    /// </summary>
+    public virtual void OnTriggerEnter(Collider col)
+    {
+        if (col.gameObject.layer == 9)
+        {
+            m_slabToTrigger.Trigger();
+        }
+    }
+}
