@@ -465,7 +465,7 @@ public class Cycle : MonoBehaviour
         m_wheel.parent = portal.m_teleporter;
         m_seat.parent = portal.m_teleporter;
         GameManager.Instance.m_character.m_intertia.enabled = false;
-        m_portal.SetState(Portal.eState.AttractingBike);
+        m_portal.SetState((int)Portal.eState.AttractingBike);
     }
 
     public void DetachFromPortal(Portal portal)

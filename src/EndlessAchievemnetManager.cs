@@ -288,3 +288,69 @@ public class AchievementGreenXTimes : Achievements
 		base.Achieved ();
 	}
 }
+/// <summary>
+/// Builds one goal per EndlessAchievementInfo, updates them, hands them what the wheel touches and
+/// counts each goal met.
+/// </summary>
+public class EndlessAchievemnetManager : MonoBehaviour
+{
+	public EndlessAchievementInfo[] m_achievementsInfo;
+	private List<Achievements> m_achievements;
+
+	public int m_achievedCount { get; private set; }
+
+	void Awake()
+	{
+		GameManager.Instance.m_achievementManager = this;
+	}
+
+	// The goals read the rider, so this must start after the loader has placed it.
+	void Start()
+	{
+		m_achievements = new List<Achievements>();
+		for(int i=0; i<m_achievementsInfo.Length; i++)
+		{
+			EndlessAchievementInfo info = m_achievementsInfo[i];
+			switch(info.m_type)
+			{
+			case EndlessAchievementInfo.eTypes.CollectXCoins:
+				m_achievements.Add(new AchievementXCoins(info.m_coins, this));
+				break;
+			case EndlessAchievementInfo.eTypes.TravelXDistance:
+				m_achievements.Add(new AchievementXDistance(info.m_distance, this));
+				break;
+			case EndlessAchievementInfo.eTypes.TravelXDistanceReverse:
+				m_achievements.Add(new AchievementXDistanceReverse(info.m_distance, this));
+				break;
+			case EndlessAchievementInfo.eTypes.SwingXTimes:
+				m_achievements.Add(new AchievementSwingXTimes(info.m_count, this));
+				break;
+			case EndlessAchievementInfo.eTypes.ShockersXTimes:
+				m_achievements.Add(new AchievementShockerXTimes(info.m_count, this));
+				break;
+			case EndlessAchievementInfo.eTypes.GreenXTimes:
+				m_achievements.Add(new AchievementGreenXTimes(info.m_count, this));
+				break;
+			}
+			m_achievements[i].Activate();
+		}
+	}
+
+	void Update()
+	{
+		for(int i=0; i<m_achievements.Count; i++)
+			m_achievements[i].Update();
+	}
+
+	public void RegisterObject(GameObject go)
+	{
+		for(int i=0; i<m_achievements.Count; i++)
+			m_achievements[i].RegisterObject(go);
+	}
+
+	public void Achieved()
+	{
+		m_achievedCount++;
+		Debug.Log("Endless goal met: " + m_achievedCount + " of " + m_achievements.Count);
+	}
+}

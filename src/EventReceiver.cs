@@ -14,6 +14,12 @@ public class EventReceiver : MonoBehaviour
         GameManager.Instance.m_guiManager.RequestState(GuiManager.eState.Loading);
     }
 
+    public void OnLevelPressed(int level)
+    {
+        GameManager.Instance.m_levelNumber = level;
+        GameManager.Instance.m_guiManager.RequestState(GuiManager.eState.Loading);
+    }
+
     public void OnLeadboardPressed()
     {
         GameManager.Instance.m_guiManager.RequestState(GuiManager.eState.Leaderboard);

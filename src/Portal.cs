@@ -11,6 +11,8 @@ public class Portal : MonoBehaviour {
 	public AudioSource m_sound;
 	public AudioSource m_pop;
 
+	public enum eState { Idle, AttractingBike, Teleporting }
+
 	private Vector3 m_originalTeleporterPos;
 	private int m_state;
 

@@ -108,6 +108,7 @@ public class Tyre : MonoBehaviour
         {
             if (GameManager.Instance.m_hud.m_endless)
             {
+                GameManager.Instance.m_achievementManager.RegisterObject(other.gameObject);
             }
             other.GetComponent<Shocker>().CharOut();
         }
@@ -142,6 +143,7 @@ public class Tyre : MonoBehaviour
         {
             if (GameManager.Instance.m_hud.m_endless)
             {
+                GameManager.Instance.m_achievementManager.RegisterObject(collisionInfo.gameObject);
             }
             m_matchVelocity = collisionInfo.gameObject.transform;
             m_matchVelocityLastPos = m_matchVelocity.position;            
@@ -153,6 +155,7 @@ public class Tyre : MonoBehaviour
         {
             if (GameManager.Instance.m_hud.m_endless)
             {
+                GameManager.Instance.m_achievementManager.RegisterObject(collisionInfo.gameObject);
             }
             m_pendulam = collisionInfo.gameObject.transform;
             m_pendulamLastPos = m_pendulam.position;

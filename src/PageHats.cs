@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PageHats : PageState {
+
+    public PageHats(SimpleStateMachineMono sm, Transform page) : base(sm, (int)GuiManager.eState.Hats, page) {
+    }
+}
