@@ -167,7 +167,7 @@ public static class Program
         {
             s += " pages:" + string.Join(",", game.m_guiManager.m_stateObjects.Where(p => p.gameObject.activeSelf).Select(p => p.name));
         }
-        IngamePage[] pages = UnityEngine.Object.FindObjectsOfType<IngamePage>();
+        Component[] pages = UnityEngine.Object.FindObjectsOfType<IngamePage>().Concat<Component>(UnityEngine.Object.FindObjectsOfType<SettingPage>()).ToArray();
         if (pages.Length > 0)
         {
             s += " pages:" + string.Join(",", pages.Select(p => p.name));

@@ -23,6 +23,15 @@ public static class Play
         EngineHost.Frame();
     }
 
+    /// <summary>GameLoader with that level, as the Levels page starts it, run until the rider rides.</summary>
+    public static void Level(int level)
+    {
+        Start("MainMenu");
+        GameManager.Instance.m_levelNumber = level;
+        EngineHost.LoadScene("GameLoader");
+        EngineHost.Run(4f);
+    }
+
     /// <summary>A UI click (or animation event); fails the test when it cannot be delivered.</summary>
     public static void Click(string objectName, string method, string arg = null)
     {
