@@ -61,6 +61,7 @@ public static class LevelContent
         TutorialFalling falling = tutorial.m_statePages[(int)Tutorial.eState.Falling].gameObject.AddComponent<TutorialFalling>();
         falling.m_leftButton = Scenes.Button("TutorialLeftArrow", falling.transform);
         falling.m_rightButton = Scenes.Button("TutorialRightArrow", falling.transform);
+        falling.m_leftButton.color = falling.m_rightButton.color = new Color(1f, 1f, 1f, 0.2f);
         falling.m_leftSide = Scenes.Ui("TutorialLeanLeft", falling.transform).transform;
         falling.m_rightSide = Scenes.Ui("TutorialLeanRight", falling.transform).transform;
         tutorial.m_statePages[(int)Tutorial.eState.Loading].gameObject.AddComponent<LoadingPageTutorial>();

@@ -48,7 +48,7 @@ public static class LevelScene
 
     public static GameObject Camera()
     {
-        GameObject camera = Scenes.Obj("Main Camera");
+        GameObject camera = Scenes.Obj("MainCamera");
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraFollow>();
         LevelContent.Effects(camera);

@@ -65,7 +65,7 @@ public static class Program
                 EngineHost.Run(Number(w[1]));
                 break;
             case "send":
-                said = Send(w[1], w[2], w[3]);
+                said = Send(w[1], w[2], w[3], w.Length > 4 ? Number(w[4]) : 0f);
                 EngineHost.Frame();
                 break;
             case "show":
@@ -114,15 +114,15 @@ public static class Program
         return false;
     }
 
-    /// <summary>A physics contact of OTHER reported to OBJECT.</summary>
-    public static string Send(string objectName, string message, string otherName)
+    /// <summary>A physics contact of OTHER reported to OBJECT, a collision at the given speed.</summary>
+    public static string Send(string objectName, string message, string otherName, float speed = 0f)
     {
         GameObject go = GameObject.Find(objectName);
         GameObject other = Find(otherName);
         if (go == null) return "no active object " + objectName;
         if (other == null) return "no object " + otherName;
         Collider collider = other.GetComponent<Collider>();
-        if (message.StartsWith("OnCollision")) go.SendMessage(message, new Collision(collider));
+        if (message.StartsWith("OnCollision")) go.SendMessage(message, new Collision(collider, Vector3.down * speed));
         else go.SendMessage(message, collider);
         return null;
     }
