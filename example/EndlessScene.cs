@@ -28,6 +28,8 @@ public static class EndlessScene
         GameObject start = Scenes.Obj("StartPatch", null, 0f, 0f, -1f);
         Obstacles.Slab("Slab", start.transform, 1.5f, 3f);
         loader.m_currentPatch = Patch(start, 3f);
+        // The start patch is not from a pool: a negative index keeps it out of the free lists.
+        loader.m_currentPatch.m_index = -1;
         loader.m_patches = new[]
         {
             Pool(LevelLoaderEndless.ePatchTypes.Filler, Prefab("FillerShort", 3f, null), Prefab("FillerCoins", 4f, p => Coins(p, 3))),
@@ -77,7 +79,9 @@ public static class EndlessScene
             if (content != null) content(root.transform);
             return root;
         });
-        return new LevelLoaderEndless.PatchPrefabInfo { m_prefab = prefab, m_count = 2 };
+        // At most ten patches are live (five pairs before the oldest two go back): five copies of
+        // each prefab keep the pools from running dry in a ride.
+        return new LevelLoaderEndless.PatchPrefabInfo { m_prefab = prefab, m_count = 5 };
     }
 
     static LevelLoaderEndless.Patches Pool(LevelLoaderEndless.ePatchTypes type, params LevelLoaderEndless.PatchPrefabInfo[] prefabs)

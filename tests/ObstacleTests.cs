@@ -12,10 +12,7 @@ public class ObstacleTests
     /// <summary>Plays GameLoader at that level, as the Levels page does, and waits until the rider rides.</summary>
     static Cycle Ride(int levelNo)
     {
-        Play.Start("MainMenu");
-        GameManager.Instance.m_levelNumber = levelNo;
-        EngineHost.LoadScene("GameLoader");
-        EngineHost.Run(3.5f);
+        Play.Level(levelNo);
         Assert.Equal(Character.eStates.RIDE, GameManager.Instance.m_character.CurrentState());
         return GameManager.Instance.m_cycle;
     }
