@@ -118,9 +118,9 @@ public static class Program
     public static string Send(string objectName, string message, string otherName, float speed = 0f)
     {
         GameObject go = GameObject.Find(objectName);
-        GameObject other = Find(otherName);
+        GameObject other = GameObject.Find(otherName);
         if (go == null) return "no active object " + objectName;
-        if (other == null) return "no object " + otherName;
+        if (other == null) return "no active object " + otherName;
         Collider collider = other.GetComponent<Collider>();
         if (message.StartsWith("OnCollision")) go.SendMessage(message, new Collision(collider, Vector3.down * speed));
         else go.SendMessage(message, collider);

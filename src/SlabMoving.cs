@@ -9,13 +9,11 @@ public class SlabMoving : Slab {
     public SlabMovingArrow m_arrow;
     public float m_speed = 1.0f;
 
-    private Vector3 m_targetPosition;
     private bool m_moving;
 
-    public override void Start() {
-        base.Start();
-        m_targetPosition = m_target.position;
-        m_arrow.m_target = m_targetPosition;
+    void OnEnable() {
+        // A pooled patch shown again waits for its trigger anew.
+        m_moving = false;
     }
 
     public void Trigger() {
@@ -23,8 +21,9 @@ public class SlabMoving : Slab {
     }
 
     public override void Update() {
+        m_arrow.m_target = m_target.position;
         if (m_moving) {
-            m_transform.position = Vector3.MoveTowards(m_transform.position, m_targetPosition, m_speed * Time.deltaTime);
+            m_transform.position = Vector3.MoveTowards(m_transform.position, m_target.position, m_speed * Time.deltaTime);
         }
     }
 }
