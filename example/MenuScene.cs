@@ -43,7 +43,10 @@ public static class MenuScene
         fade.m_logo = Scenes.Ui("Logo", splash.transform);
         fade.m_logoDC = Scenes.Ui("LogoDC", splash.transform);
 
-        Scenes.Obj("GUI").AddComponent<GuiManager>().m_stateObjects = pages;
+        GuiManager gui = Scenes.Obj("GUI").AddComponent<GuiManager>();
+        gui.m_stateObjects = pages;
+        // A quarter-second cross-fade: GuiManager fades out only the page it just left.
+        gui.m_fadeSpeed = 4f;
     }
 
     static void BuildAudio()

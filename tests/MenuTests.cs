@@ -177,11 +177,11 @@ public class MenuTests
         CanvasGroup menu = Play.Get<CanvasGroup>("MainMenu");
         CanvasGroup shop = Play.Get<CanvasGroup>("Shop");
         Play.Click("Buttons", "OnShopPressed");
-        EngineHost.Run(0.5f);
+        EngineHost.Run(0.1f);
         Assert.Equal("MainMenu,Shop", Shown());
         Assert.InRange(menu.alpha, 0.4f, 0.6f);
         Assert.InRange(shop.alpha, 0.4f, 0.6f);
-        EngineHost.Run(0.6f);
+        EngineHost.Run(0.2f);
         Assert.Equal("Shop", Shown());
         Assert.Equal(0f, menu.alpha);
         Assert.Equal(1f, shop.alpha);
