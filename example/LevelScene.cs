@@ -163,7 +163,7 @@ public static class LevelScene
         GameObject root = Scenes.Obj("Level" + levelNo);
         Level level = root.AddComponent<Level>();
         level.m_levelNo = levelNo;
-        level.m_hatToUnlock = levelNo >= 1 && levelNo < Constants.HatCount ? levelNo : -1;
+        level.m_hatToUnlock = levelNo >= 1 && levelNo <= Constants.HatCount ? levelNo - 1 : -1;
 
         FirstBlock first = Scenes.Obj("FirstBlock", root.transform).AddComponent<FirstBlock>();
         first.m_charSpawnPoint = Scenes.Obj("CharSpawn", first.transform, 0f, 0f, -3f).transform;

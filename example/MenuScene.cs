@@ -115,7 +115,7 @@ public static class MenuScene
             GuiHats card = Scenes.Ui<GuiHats>(name, page);
             card.transform.localPosition = new Vector3(3f * i, 0f, 0f);
             card.m_index = i;
-            card.m_levelToUnlock = 4 + 5 * i;
+            card.m_levelToUnlock = i + 1;
             card.m_hats = hats;
             card.m_center = center;
             card.m_hatTransform = Scenes.Obj(name + "Model", card.transform).transform;

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start: plays the engine's part. It loads a scene, runs frames at a fixed frame time and
@@ -99,8 +100,14 @@ public static class Program
     {
         GameObject go = GameObject.Find(objectName);
         if (go == null) return "no active object " + objectName;
-        if (!go.GetComponents<MonoBehaviour>().Any(b => HasMethod(b.GetType(), method))) return objectName + " has no method " + method;
-        if (arg == null) go.SendMessage(method);
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null) { toggle.isOn = !toggle.isOn; go = go.transform.parent.gameObject; }
+        MonoBehaviour receiver = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => HasMethod(b.GetType(), method));
+        if (receiver == null) return objectName + " has no method " + method;
+        string[] words = arg?.Split(' ');
+        MethodInfo two = receiver.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == 2);
+        if (two != null && words?.Length == 2) two.Invoke(receiver, two.GetParameters().Select((p, i) => Convert.ChangeType(words[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+        else if (arg == null) go.SendMessage(method);
         else go.SendMessage(method, arg);
         return null;
     }

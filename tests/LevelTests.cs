@@ -19,7 +19,7 @@ public class LevelTests
         Assert.Equal("CartoonCow(Clone)", Game.m_character.name);
         Transform jewel = Game.m_lastBlock.m_jewel;
         Assert.False(jewel.GetChild(0).gameObject.activeSelf);
-        Assert.Equal("Hat3(Clone)", jewel.GetChild(1).name);
+        Assert.Equal("Hat2(Clone)", jewel.GetChild(1).name);
         Assert.True(Play.Find("Message3").activeInHierarchy);
         Assert.Equal(Character.eStates.RUN, Game.m_character.CurrentState());
         EngineHost.Run(4f);
@@ -109,8 +109,8 @@ public class LevelTests
         Play.Send("Wheel", "OnTriggerEnter", "Jewel");
         Assert.Equal(Character.eStates.JUMP_OFF, Game.m_character.CurrentState());
         Assert.Equal(1, PlayerPrefs.GetInt("StarsGained3", 0));
-        Assert.Equal(0, PlayerPrefs.GetInt("HatLock3", 1));
-        Assert.Equal(3, PlayerPrefs.GetInt("CurrentHat", -1));
+        Assert.Equal(0, PlayerPrefs.GetInt("HatLock2", 1));
+        Assert.Equal(2, PlayerPrefs.GetInt("CurrentHat", -1));
         EngineHost.Run(8f);
         Assert.Equal(Character.eStates.PICK_JEWEL, Game.m_character.CurrentState());
         Assert.True(Game.m_hud.m_winPage.gameObject.activeSelf);
@@ -132,7 +132,7 @@ public class LevelTests
         Play.Send("Wheel", "OnTriggerEnter", "Star0");
         Play.Send("Wheel", "OnTriggerEnter", "Jewel");
         Assert.Equal(2, PlayerPrefs.GetInt("StarsGained3", 0));
-        Assert.Equal(0, PlayerPrefs.GetInt("HatLock3", 1));
+        Assert.Equal(0, PlayerPrefs.GetInt("HatLock2", 1));
         Assert.Equal(5, PlayerPrefs.GetInt("CurrentHat", -1));
     }
 

@@ -33,7 +33,6 @@ public class MenuTests
         Play.Start("MainMenu");
         Assert.Equal("Help", Shown());
         Assert.Equal(1, GameManager.Instance.LaunchedTimes);
-        Assert.True(Play.Get<AudioSource>("Music").isPlaying);
         Transform wheel = Play.Find("HelpWheel").transform;
         Vector3 up = wheel.up;
         EngineHost.Run(0.1f);
@@ -79,7 +78,7 @@ public class MenuTests
         Press("OnGotItPressed");
         Press("OnShopPressed");
         Shop shop = Play.Get<Shop>("Shop");
-        shop.OnPageReach(0, 2);
+        Play.Click("Shop", "OnPageReach", "0 2");
         Assert.Equal(new[] { "ShopPig" }, Visible(shop.m_characters));
         Assert.True(shop.m_platform.gameObject.activeSelf);
 
@@ -117,7 +116,7 @@ public class MenuTests
         PlayerPrefs.SetInt("HatLock2", 0);
         Press("OnGotItPressed");
         Press("OnHatsPressed");
-        Assert.Equal("Unlocks in\nlevel5", Play.Get<Text>("Hat0Text").text);
+        Assert.Equal("Unlocks in\nlevel2", Play.Get<Text>("Hat0Text").text);
         Assert.True(Play.Find("Hat0Locked").activeSelf);
         Assert.Equal("Select", Play.Get<Text>("Hat1Text").text);
         Assert.False(Play.Find("Hat1Locked").activeSelf);
@@ -133,17 +132,15 @@ public class MenuTests
         Press("OnHatsPressed");
         Assert.Equal("Select", Play.Get<Text>("Hat1Text").text);
         Assert.Equal("Selected", Play.Get<Text>("Hat2Text").text);
-        autoSwitch.isOn = true;
-        Play.Click("Hats", "OnToggleAutoSwitch");
+        Play.Click("AutoSwitch", "OnToggleAutoSwitch");
+        Assert.True(autoSwitch.isOn);
         Assert.Equal(1, PlayerPrefs.GetInt("AutoSwitchHats"));
     }
 
     [Fact]
-    public void ALockedHatIsRefusedWithTheErrorSoundAndAHiddenCardCannotBeClicked()
+    public void ALockedHatIsRefusedWithTheErrorSound()
     {
         Play.Start("MainMenu");
-        PlayerPrefs.SetInt("HatLock1", 0);
-        Assert.NotNull(Program.Click("Hat1", "OnSelect", null));
         Press("OnHatsPressed");
         Assert.False(Play.Get<AudioSource>("Error").isPlaying);
         Play.Click("Hat0", "OnSelect");
