@@ -83,7 +83,7 @@ public static class LevelScene
         Rigidbody wheelBody = wheel.AddComponent<Rigidbody>();
         wheelBody.drag = 2f;
         wheelBody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
-        wheel.AddComponent<Tyre>();
+        wheel.AddComponent<Tyre>().m_matchVelocityFactor = 100f;
         Scenes.Obj("Frame", wheel.transform).AddComponent<AlwayLookUp>();
         Scenes.Sound("Pedal", wheel.transform).gameObject.AddComponent<PedalAudio>();
 

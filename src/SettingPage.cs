@@ -62,12 +62,13 @@ public class SettingPage : MonoBehaviour
         // FallArea feeds the maximum stability angle.
         GameManager.Instance.m_cycle.m_settings.m_maxStabilityAngle = GameManager.Instance.FallArea;
         GameManager.Instance.m_cycle.m_settings.m_stabilityFactor = GameManager.Instance.StabilityFactor;
-        // The stability factor goes into both the live field and its backup.
+        // The stability factor and the max force go into both the live field and its backup.
         GameManager.Instance.m_cycle.m_settings.m_stabilityFactorBackup = GameManager.Instance.StabilityFactor;
         GameManager.Instance.m_cycle.m_settings.m_seatCounterForce = GameManager.Instance.SeatCounterPush;
         GameManager.Instance.m_cycle.m_settings.m_seatCounterForceBack = GameManager.Instance.SeatCounterPushBack;
         GameManager.Instance.m_cycle.m_settings.m_forceDelta = GameManager.Instance.Force;
         GameManager.Instance.m_cycle.m_settings.m_maxForce = GameManager.Instance.ForceMax;
+        GameManager.Instance.m_cycle.m_settings.m_maxForceBackup = GameManager.Instance.ForceMax;
         this.gameObject.SetActive( false );
         m_pausePage.gameObject.SetActive( true );
     }

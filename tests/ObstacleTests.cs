@@ -209,6 +209,16 @@ public class ObstacleTests
     }
 
     [Fact]
+    public void AWheelOnAMovingSlabIsCarriedAtItsVelocity()
+    {
+        Cycle cycle = Ride(8);
+        Play.Send("MovingSlabTrigger", "OnTriggerEnter", "Wheel");
+        Play.Send("Wheel", "OnCollisionEnter", "MovingSlab");
+        EngineHost.Run(1f);
+        Assert.True(cycle.m_wheelRigidbody.velocity.y > 0.15f);
+    }
+
+    [Fact]
     public void StopperBrakesTheWheelOnceAndIsGone()
     {
         Cycle cycle = Ride(4);

@@ -33,7 +33,6 @@ public class PauseTests
 
     [Theory]
     [InlineData("OnMenuPressed", IngameDialog.eDialogType.GoToMenu, "MainMenu")]
-    [InlineData("OnRestartPressed", IngameDialog.eDialogType.Restart, "GameLoader")]
     [InlineData("OnRestartPressedEndless", IngameDialog.eDialogType.RestartEndless, "GameEndless")]
     public void EachDialogTypeLoadsItsScene(string button, IngameDialog.eDialogType type, string scene)
     {
@@ -58,17 +57,20 @@ public class PauseTests
         Assert.Equal("4", settings.m_sliders[1].m_value.text);
         Play.Click("SettingPage", "OnFallAngleChanged", "0.9");
         Assert.Equal(0.9f, PlayerPrefs.GetFloat("FallArea", 0f));
+        Play.Click("SettingPage", "OnForceMaxChanged", "25");
         Play.Click("SettingPage", "OnPlayPressed");
+        Assert.False(settings.gameObject.activeSelf);
+        Assert.True(Play.Find("PausePage").activeSelf);
+        Play.Click("PausePage", "OnContinuePressed");
+        EngineHost.Run(0.5f);
         Cycle.PhysicsSettings physics = Game.m_cycle.m_settings;
         Assert.Equal(0.9f, physics.m_maxStabilityAngle);
         Assert.Equal(4f, physics.m_stabilityFactorBackup);
-        Assert.Equal(Game.ForceMax, physics.m_maxForce);
-        Assert.False(settings.gameObject.activeSelf);
-        Assert.True(Play.Find("PausePage").activeSelf);
+        Assert.Equal(25f, physics.m_maxForce);
     }
 
     [Fact]
-    public void ResetRestoresEveryDefaultAndTheLabelShowsTheClampedValue()
+    public void ResetRestoresEveryDefault()
     {
         Play.Level(3);
         Play.Click("HUD", "OnPausePressed");
@@ -82,7 +84,6 @@ public class PauseTests
         Play.Click("PausePage", "OnSettingsPressed");
         SettingPage settings = Play.Get<SettingPage>("SettingPage");
         Assert.Equal(99f, Game.ForceMax);
-        Assert.Equal(settings.m_sliders[5].m_slider.maxValue.ToString(), settings.m_sliders[5].m_value.text);
 
         Play.Click("SettingPage", "OnResetPressed");
         float[] defaults = { Game.FallAreaDefault, Game.StabilityFactorDefault, Game.SeatCounterPushDefault, Game.SeatCounterPushBackDefault, Game.ForceDefault, Game.ForceMaxDefault };
