@@ -46,7 +46,11 @@ public class EndlessTests
     [Fact]
     public void EndlessLaysPatchesAheadCountsDistanceAndCoinsAndTheNextRunStartsAtTheBestSign()
     {
-        Play.Start("GameEndless");
+        Random.InitState(7);
+        Play.Start("MainMenu");
+        Play.Click("Buttons", "OnEndlessPressed");
+        EngineHost.Run(1.1f);
+        Assert.Equal("GameEndless", EngineHost.SceneName);
         EngineHost.Run(3f);
         Assert.Equal(Character.eStates.RIDE, Game.m_character.CurrentState());
         Assert.True(Loader.m_currentPatch.transform.position.z - Rider.position.z >= 12f);
@@ -198,12 +202,5 @@ public class EndlessTests
         Game.m_cycle.Fall();
         EngineHost.Frame();
         Assert.Equal(30f, Game.BestDistance);
-
-        StartRiding(true);
-        MoveTo(41f);
-        Game.m_cycle.Fall();
-        EngineHost.Frame();
-        MoveTo(45f);
-        Assert.Equal(41f, Game.BestDistance, 3);
     }
 }

@@ -38,7 +38,6 @@ public class LevelTests
         Cycle.Supporters[] supports = Game.m_cycle.m_supporters;
         Assert.Equal(front, supports[0].m_wheelRB.gameObject.activeSelf);
         Assert.Equal(rear, supports[1].m_wheelRB.gameObject.activeSelf);
-        Time.timeScale = 1f;
         EngineHost.Run(2.5f);
         Assert.Equal(frontAfter, supports[0].Enabled());
         Assert.Equal(rearAfter, supports[1].Enabled());
@@ -142,6 +141,7 @@ public class LevelTests
         Play.Level(3);
         Star star = Play.Get<Star>("Star0");
         Assert.True(star.m_timerImage.fillAmount < 1f);
+        Assert.Equal(new Color(1f, star.m_timerImage.fillAmount, star.m_timerImage.fillAmount), star.m_timerImage.color);
         Play.Send("Wheel", "OnTriggerEnter", "Star0");
         Assert.True(Game.m_hud.m_stars[0].gameObject.activeSelf);
         EngineHost.Run(0.5f);
