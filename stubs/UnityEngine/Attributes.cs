@@ -15,8 +15,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public string componentMenu { get; }
+        public AddComponentMenu(string menuName) { }
     }
 
     // AddComponent adds the required component first when it is missing.
@@ -30,7 +29,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, NotEditable = 8, DontSave = 52, HideAndDontSave = 61,
+        None = 0, HideAndDontSave = 61,
     }
 
     // Lines go to EngineHost.Logs and EngineHost.LogWriter.

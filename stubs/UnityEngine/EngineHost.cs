@@ -76,7 +76,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.m_deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.m_deltaTime;
-            Time.unscaledTime += FrameTime;
             Time.frameCount++;
 
             foreach (MonoBehaviour b in behaviours.ToArray())
@@ -145,7 +144,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float time)> destroys = new List<(Object, float)>();
         static float fixedAccum;
 
-        class PendingInvoke { public MonoBehaviour mb; public string name; public float time; public bool cancelled; }
+        class PendingInvoke { public MonoBehaviour mb; public string name; public float time; }
         static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 
         internal static void Write(string line)
@@ -241,16 +240,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float delay) =>
             invokes.Add(new PendingInvoke { mb = mb, name = name, time = Time.time + delay });
 
-        internal static void CancelInvoke(MonoBehaviour mb, string name)
-        {
-            foreach (PendingInvoke i in invokes)
-                if (i.mb == mb && (name == null || i.name == name)) i.cancelled = true;
-            invokes.RemoveAll(i => i.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) =>
-            invokes.Any(i => ReferenceEquals(i.mb, mb) && (name == null || i.name == name));
-
         static void RunInvokes()
         {
             float now = Time.time + 1e-5f;
@@ -258,7 +247,7 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.time <= now);
             foreach (PendingInvoke i in due)
             {
-                if (i.cancelled || i.mb.destroyed) continue;
+                if (i.mb.destroyed) continue;
                 MethodInfo m = FindMethod(i.mb.GetType(), i.name, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
                 else Invoke(i.mb, m, null);
@@ -451,7 +440,7 @@ namespace UnityEngine
         static GameObject Shell(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> from)
         {
             var g = new GameObject(src.name, src.m_transform is RectTransform);
-            g.layer = src.layer; g.tag = src.tag; g.m_active = src.m_active; g.hideFlags = src.hideFlags;
+            g.layer = src.layer; g.m_active = src.m_active; g.hideFlags = src.hideFlags;
             map[src] = g;
             map[src.m_transform] = g.m_transform;
             Transform t = g.m_transform, st = src.m_transform;
@@ -529,14 +518,13 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime => inFixed ? fixedDeltaTime : m_deltaTime;   // fixedDeltaTime during FixedUpdate
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => m_timeScale; set => m_timeScale = Math.Max(0f, value); }
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
-            time = unscaledTime = m_deltaTime = unscaledDeltaTime = 0;
+            time = m_deltaTime = unscaledDeltaTime = 0;
             fixedDeltaTime = 0.02f;
             m_timeScale = 1f;
             frameCount = 0;
@@ -549,9 +537,6 @@ namespace UnityEngine
         // Takes effect at the end of the frame.
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name) { EngineHost.pendingLevel = name; }
-
-        [Obsolete("Use SceneManager.GetActiveScene().name")]
-        public static string loadedLevelName => EngineHost.SceneName;
     }
 
     public static class Resources

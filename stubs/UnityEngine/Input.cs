@@ -5,15 +5,14 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32,
-        A = 97, C = 99, D = 100, S = 115, V = 118, W = 119,
+        None = 0,
+        A = 97, C = 99, D = 100, V = 118,
         RightArrow = 275, LeftArrow = 276,
     }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public int fingerId { get; set; }
     }
 
     // What the host set is seen from the next frame on; edges last exactly one frame.
@@ -25,11 +24,10 @@ namespace UnityEngine
         static Vector2 hostPos, pos;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !prevKeys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && prevKeys.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && press;
         public static Vector3 mousePosition => pos;
-        public static Touch[] touches => press ? new[] { new Touch { position = pos, fingerId = 0 } } : new Touch[0];
+        public static Touch[] touches => press ? new[] { new Touch { position = pos } } : new Touch[0];
         public static int touchCount => press ? 1 : 0;
 
         internal static void SetKey(KeyCode key, bool held) { if (held) hostKeys.Add(key); else hostKeys.Remove(key); }

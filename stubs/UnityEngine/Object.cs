@@ -64,7 +64,6 @@ namespace UnityEngine
         internal bool m_active = true;
         internal bool asset, held;   // asset: part of a prefab; held: no life cycle (yet)
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
             : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
@@ -83,7 +82,6 @@ namespace UnityEngine
 
         public Transform transform => m_transform;
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf => m_active;
         public bool activeInHierarchy => m_active && (m_transform.m_parent is null || m_transform.m_parent.m_go.activeInHierarchy);
 
@@ -183,11 +181,8 @@ namespace UnityEngine
 
         public GameObject gameObject => m_go;
         public Transform transform => m_go.m_transform;
-        public string tag { get => m_go.tag; set => m_go.tag = value; }
 
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public Component GetComponent(Type type) => m_go.GetComponent(type);
-        public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
@@ -207,7 +202,6 @@ namespace UnityEngine
             get => m_enabled;
             set { if (m_enabled == value) return; m_enabled = value; Refresh(); }
         }
-        public bool isActiveAndEnabled => m_enabled && m_go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -232,13 +226,7 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking() => EngineHost.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public sealed class Coroutine

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -28,19 +28,16 @@ namespace UnityEngine
         public bool freezeRotation { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         Vector3 accel, angAccel;   // applied over the next step
         Vector3? moveTo;
 
-        // Force/Acceleration act over the next fixed step; Impulse/VelocityChange at once.
+        // Force acts over the next fixed step; Impulse at once.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
             if (mode == ForceMode.Force) accel += force / mass;
-            else if (mode == ForceMode.Acceleration) accel += force;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
-            else velocity += force;
+            else velocity += force / mass;
         }
 
         // Inertia is taken to be the mass.
@@ -48,9 +45,7 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (mode == ForceMode.Force) angAccel += torque / mass;
-            else if (mode == ForceMode.Acceleration) angAccel += torque;
-            else if (mode == ForceMode.Impulse) angularVelocity += torque / mass;
-            else angularVelocity += torque;
+            else angularVelocity += torque / mass;
         }
 
         public void MovePosition(Vector3 position) { moveTo = position; }
@@ -86,7 +81,6 @@ namespace UnityEngine
     {
         public float force;
         public float targetVelocity;   // degrees per second
-        public bool freeSpin;
     }
 
     // Keeps its body at the world offset from connectedBody it had at the joint's first step.
@@ -188,7 +182,6 @@ namespace UnityEngine
         }
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         public Vector3 relativeVelocity { get; }
     }
 }

@@ -28,20 +28,16 @@ namespace UnityEngine
         public Vector4 GetVector(string name) => vectors.TryGetValue(name, out Vector4 v) ? v : default;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
         public Texture blitSource { get; internal set; }
         public Material blitMaterial { get; internal set; }
     }

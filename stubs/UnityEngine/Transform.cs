@@ -26,8 +26,6 @@ namespace UnityEngine
             set => localRotation = m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value;
         }
         public Vector3 lossyScale => m_parent is null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale);
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => m_rot.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
@@ -93,7 +91,6 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 
         // Swaps this transform for another (AddComponent<RectTransform>), keeping pose and hierarchy.
         internal void ReplaceWith(Transform t)
