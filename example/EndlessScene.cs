@@ -26,7 +26,7 @@ public static class EndlessScene
         LevelLoaderEndless loader = Scenes.Obj("LevelLoaderEndless").AddComponent<LevelLoaderEndless>();
         loader.m_floors = new[] { Floor("Floor0", 50f), Floor("Floor1", 150f) };
         GameObject start = Scenes.Obj("StartPatch", null, 0f, 0f, -1f);
-        Obstacles.Slab("Slab", start.transform, 1.5f, 3f);
+        Obstacles.Slab("Slab", start.transform, 1.5f);
         loader.m_currentPatch = Patch(start, 3f);
         // The start patch is not from a pool: a negative index keeps it out of the free lists.
         loader.m_currentPatch.m_index = -1;
@@ -56,9 +56,7 @@ public static class EndlessScene
 
     static Transform Floor(string name, float z)
     {
-        BoxCollider floor = Scenes.Solid<BoxCollider>(name, null, Constants.LayerLevel, 0f, -1f, z);
-        floor.size = new Vector3(10f, 0.1f, 100f);
-        return floor.transform;
+        return Scenes.Solid<BoxCollider>(name, null, Constants.LayerLevel, 0f, -1f, z).transform;
     }
 
     /// <summary>A Patch on root whose end marker lies length ahead on its z axis.</summary>
@@ -75,7 +73,7 @@ public static class EndlessScene
         {
             GameObject root = Scenes.Obj(name);
             Patch(root, length);
-            Obstacles.Slab("Slab", root.transform, length / 2f, length);
+            Obstacles.Slab("Slab", root.transform, length / 2f);
             if (content != null) content(root.transform);
             return root;
         });

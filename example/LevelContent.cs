@@ -19,15 +19,15 @@ public static class LevelContent
                 break;
             case 4:
                 Obstacles.Rotator("Rotator", level, 5f);
-                Obstacles.Zone("Stopper", level, Constants.LayerStopper, 10f, 0.5f);
+                Obstacles.Zone("Stopper", level, Constants.LayerStopper, 10f);
                 break;
             case 5:
-                Obstacles.Zone("PedalBump", level, 13, 2f, 0.2f);
+                Obstacles.Zone("PedalBump", level, 13, 2f);
                 Obstacles.Portal("Portal", level, 5f, 5f);
                 break;
             case 6:
                 Obstacles.Shocker("Shocker", level, 5f);
-                Obstacles.FallingSlab("FallingSlab", level, 10f, 2f);
+                Obstacles.FallingSlab("FallingSlab", level, 10f);
                 break;
             case 7:
                 Obstacles.Seesaw("Seesaw", level, 8f);
@@ -35,10 +35,10 @@ public static class LevelContent
             case 8:
                 Obstacles.Pendulum("Pendulum", level, 5f);
                 SlabMoving moving = Obstacles.MovingSlab("MovingSlab", level, 11f);
-                Obstacles.Zone("MatchZone", moving.transform, Constants.LayerMatchVelocity, 0f, 1f);
+                Obstacles.Zone("MatchZone", moving.transform, Constants.LayerMatchVelocity, 0f);
                 break;
             case 9:
-                Obstacles.Zone("LeanForward", level, Constants.LayerLeanForward, 8f, 4f);
+                Obstacles.Zone("LeanForward", level, Constants.LayerLeanForward, 8f);
                 break;
         }
     }

@@ -66,7 +66,6 @@ public static class LevelScene
             audio.m_sources[i] = new AudioManager.TaggedSource { m_tag = tags[i], m_source = Scenes.Sound(tags[i].ToString(), audio.transform) };
         }
         audio.m_sources[0].m_source.playOnAwake = true;
-        audio.m_sources[0].m_source.loop = true;
         return audio;
     }
 
@@ -77,7 +76,6 @@ public static class LevelScene
         Cycle cycle = root.AddComponent<Cycle>();
 
         SphereCollider wheelCollider = Scenes.Solid<SphereCollider>("Wheel", root.transform, Constants.LayerTyre);
-        wheelCollider.radius = Constants.WheelRadius;
         GameObject wheel = wheelCollider.gameObject;
         wheel.AddComponent<MeshCollider>().enabled = false;
         Rigidbody wheelBody = wheel.AddComponent<Rigidbody>();

@@ -14,7 +14,7 @@ public static class MenuScene
     public static void Build()
     {
         Scenes.Obj("FirstLaunch").AddComponent<FirstLaunch>().m_defaultCharacter = Character.eCharacterType.Cow;
-        BuildAudio();
+        LevelScene.Audio();
 
         Transform canvas = Scenes.Ui("Canvas").transform;
         Transform[] pages = new Transform[9];
@@ -29,7 +29,6 @@ public static class MenuScene
         BuildShop(pages[(int)GuiManager.eState.Shop]);
         pages[(int)GuiManager.eState.Levels].gameObject.AddComponent<GuiLevel>().m_characters = Models("Levels", pages[(int)GuiManager.eState.Levels]);
         BuildAbout(pages[(int)GuiManager.eState.About]);
-        BuildLeaderboard(pages[(int)GuiManager.eState.Leaderboard]);
         pages[(int)GuiManager.eState.Loading].gameObject.AddComponent<LoadingPage>();
         BuildHats(pages[(int)GuiManager.eState.Hats]);
         BuildHelp(pages[(int)GuiManager.eState.Help]);
@@ -47,19 +46,6 @@ public static class MenuScene
         gui.m_stateObjects = pages;
         // A quarter-second cross-fade: GuiManager fades out only the page it just left.
         gui.m_fadeSpeed = 4f;
-    }
-
-    static void BuildAudio()
-    {
-        AudioManager audio = Scenes.Obj("Audio").AddComponent<AudioManager>();
-        audio.m_sources = new AudioManager.TaggedSource[4];
-        for (int i = 0; i < audio.m_sources.Length; i++)
-        {
-            AudioManager.eAudioTag tag = (AudioManager.eAudioTag)i;
-            AudioSource source = Scenes.Sound(tag.ToString(), audio.transform);
-            source.playOnAwake = tag == AudioManager.eAudioTag.Music;
-            audio.m_sources[i] = new AudioManager.TaggedSource { m_tag = tag, m_source = source };
-        }
     }
 
     /// <summary>The five character models in eCharacterType order, named prefix + type, each with an Animator.</summary>
@@ -90,18 +76,6 @@ public static class MenuScene
         AutoScroller scroller = credits.gameObject.AddComponent<AutoScroller>();
         scroller.m_scrollRect = credits;
         scroller.m_speed = 0.1f;
-    }
-
-    static void BuildLeaderboard(Transform page)
-    {
-        LeaderboardGird board = Scenes.Ui<LeaderboardGird>("LeaderboardGrid", page);
-        board.m_grid = board.gameObject.AddComponent<GridLayoutGroup>();
-        board.m_entryPrefab = EngineHost.MakePrefab(() =>
-        {
-            GameObject entry = Scenes.Ui("LeaderboardEntry");
-            entry.AddComponent<Text>();
-            return entry;
-        });
     }
 
     static void BuildHats(Transform page)

@@ -8,11 +8,9 @@ using UnityEngine.UI;
 public static class Obstacles
 {
     /// <summary>A plain slab to ride on.</summary>
-    public static GameObject Slab(string name, Transform parent, float z, float length)
+    public static void Slab(string name, Transform parent, float z)
     {
-        BoxCollider slab = Scenes.Solid<BoxCollider>(name, parent, Constants.LayerSlab, 0f, -0.2f, z);
-        slab.size = new Vector3(1f, 0.2f, length);
-        return slab.gameObject;
+        Scenes.Solid<BoxCollider>(name, parent, Constants.LayerSlab, 0f, -0.2f, z);
     }
 
     /// <summary>An endless-mode coin (layer 28).</summary>
@@ -78,7 +76,7 @@ public static class Obstacles
         Rotator rotator = go.AddComponent<Rotator>();
         rotator.m_speed = 180f;
         rotator.m_reactivateAfter = 8f;
-        Scenes.Solid<BoxCollider>(name + "Disc", go.transform, Constants.LayerRotator, 0f, -0.2f, 0f).size = new Vector3(1f, 0.2f, 1f);
+        Scenes.Solid<BoxCollider>(name + "Disc", go.transform, Constants.LayerRotator, 0f, -0.2f, 0f);
         return rotator;
     }
 
@@ -118,10 +116,9 @@ public static class Obstacles
     }
 
     /// <summary>A slab (layer 15) that shakes when the wheel lands on it, then falls.</summary>
-    public static SlabFalling FallingSlab(string name, Transform parent, float z, float length)
+    public static SlabFalling FallingSlab(string name, Transform parent, float z)
     {
         BoxCollider box = Scenes.Solid<BoxCollider>(name, parent, Constants.LayerSlab, 0f, -0.2f, z);
-        box.size = new Vector3(1f, 0.2f, length);
         GameObject go = box.gameObject;
         go.AddComponent<Rigidbody>().isKinematic = true;
         SlabFalling slab = go.AddComponent<SlabFalling>();
@@ -142,11 +139,7 @@ public static class Obstacles
         Rigidbody anchor = stop.gameObject.AddComponent<Rigidbody>();
         anchor.isKinematic = true;
         BoxCollider plank = Scenes.Solid<BoxCollider>(name, parent, Constants.LayerSlab, 0f, -0.2f, z);
-        plank.size = new Vector3(1f, 0.2f, 4f);
         GameObject go = plank.gameObject;
-        BoxCollider zone = go.AddComponent<BoxCollider>();
-        zone.isTrigger = true;
-        zone.size = new Vector3(1f, 1f, 4f);
         SlabSeesaw seesaw = go.AddComponent<SlabSeesaw>();
         seesaw.m_collider = plank;
         seesaw.m_rigidbody = go.AddComponent<Rigidbody>();
@@ -154,7 +147,6 @@ public static class Obstacles
         seesaw.m_motors = new[] { Motor(go, anchor, -5f), Motor(go, anchor, 5f) };
         SlabSeesawSounds sounds = go.AddComponent<SlabSeesawSounds>();
         sounds.m_soundLoop = Scenes.Sound(name + "Creak", go.transform);
-        sounds.m_soundLoop.loop = true;
         sounds.m_soundLoop.playOnAwake = true;
         sounds.m_stopSound = Scenes.Sound(name + "Knock", go.transform);
         return seesaw;
@@ -168,10 +160,9 @@ public static class Obstacles
     }
 
     /// <summary>A trigger zone on a layer: stopper (25), lean-forward (29), velocity match (24), pedal (13).</summary>
-    public static BoxCollider Zone(string name, Transform parent, int layer, float z, float length)
+    public static BoxCollider Zone(string name, Transform parent, int layer, float z)
     {
         BoxCollider zone = Scenes.Solid<BoxCollider>(name, parent, layer, 0f, 0.5f, z);
-        zone.size = new Vector3(1f, 1f, length);
         zone.isTrigger = true;
         return zone;
     }

@@ -11,11 +11,6 @@ public class SlabMoving : Slab {
 
     private bool m_moving;
 
-    void OnEnable() {
-        // A pooled patch shown again waits for its trigger anew.
-        m_moving = false;
-    }
-
     public void Trigger() {
         m_moving = true;
     }

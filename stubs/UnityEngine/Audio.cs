@@ -11,7 +11,6 @@ namespace UnityEngine
         bool playing, wasOn;
 
         public float volume { get => m_volume; set => m_volume = Mathf.Clamp01(value); }
-        public bool loop { get; set; }
         public bool playOnAwake { get; set; }
         public bool isPlaying => playing && On;
 

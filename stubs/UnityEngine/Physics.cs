@@ -158,17 +158,9 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
     }
 
-    public class SphereCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        public Vector3 center { get; set; }
-    }
+    public class SphereCollider : Collider { }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
-    }
+    public class BoxCollider : Collider { }
 
     public class MeshCollider : Collider { }
 
