@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The GameLoader scene and the prefabs that it loads: levels, floors, characters, hats and the
-/// in-game GUI. The cycle, the GUI and the audio are shared with the endless scene.
+/// in-game GUI. The cycle and the GUI are shared with the endless scene, the audio with it and the menu.
 /// </summary>
 public static class LevelScene
 {

@@ -130,7 +130,7 @@ public static class Obstacles
     }
 
     /// <summary>
-    /// A seesaw: a plank (layer 15, with a trigger for the wheel) hinged to its base (layer 27, the stop
+    /// A seesaw: a plank (layer 15) hinged to its base (layer 27, the stop
     /// that it knocks against) by two motors that tip it one way, then the other.
     /// </summary>
     public static SlabSeesaw Seesaw(string name, Transform parent, float z)
