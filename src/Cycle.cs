@@ -195,6 +195,9 @@ public class Cycle : MonoBehaviour
         m_wheelRigidbody = m_wheel.GetComponent<Rigidbody>();
         m_wheelCollider = m_wheel.GetComponent<SphereCollider>();
         m_wheelMeshCollider = m_wheel.GetComponent<MeshCollider>();
+        // The scene's constraints, which Reset restores after a fall has cleared them.
+        m_rbcSeat = m_seatRigidbody.constraints;
+        m_rbcWheel = m_wheelRigidbody.constraints;
     }
 
     // Use this for initialization
@@ -613,7 +616,11 @@ public class Cycle : MonoBehaviour
         m_seat.localPosition = Vector3.zero;
         m_seat.localRotation = Quaternion.Euler(5f, 0f, 0f);
         m_wheelRigidbody.velocity = Vector3.zero;
-        m_seatRigidbody.AddTorque(Vector3.zero, ForceMode.Impulse);
+        m_seatRigidbody.angularVelocity = Vector3.zero;
+        // Undoes LeaveCycle: the sphere collider rolls again and rotation is constrained again.
+        m_wheelCollider.enabled = true;
+        m_wheelMeshCollider.enabled = false;
+        ResetRigidbodyConstraints();
         DeactivatePhysics();
 
         m_falling = false;

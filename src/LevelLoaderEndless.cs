@@ -158,9 +158,8 @@ public class LevelLoaderEndless : MonoBehaviour
 	{
 		if (patch.m_rotationRange != 0)
 		{
-			// Rotation is applied each time a pooled patch is reused, so the tilt adds up across
-			// reuses.
-			patch.transform.Rotate(UnityEngine.Random.Range(-patch.m_rotationRange, patch.m_rotationRange), 0, 0);
+			// Each use of a pooled patch draws a new tilt within the range, in place of the last one.
+			patch.transform.localRotation = Quaternion.Euler(UnityEngine.Random.Range(-patch.m_rotationRange, patch.m_rotationRange), 0, 0);
 		}
 
 		patch.transform.position = m_currentPatch.m_end.position;

@@ -42,7 +42,8 @@ public class Star : MonoBehaviour
             m_transform.localScale -= Vector3.one * Time.deltaTime * 3f;
         }
 
-        if (!m_popped)
+        // A picked star's countdown stops, so it cannot pop while flying off.
+        if (!m_popped && !m_picked)
         {
             m_counter -= Time.deltaTime;                
 

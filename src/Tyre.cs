@@ -188,9 +188,13 @@ public class Tyre : MonoBehaviour
         // wheel, then tracking stops.
         if (m_stablize <= 0)
         {
-            Vector3 diff = m_matchVelocity.position - m_matchVelocityLastPos;
-            m_cycle.m_wheelRigidbody.AddForce(diff * m_matchVelocityFactor);
-            m_matchVelocityLastPos = m_matchVelocity.position;
+            // Leaving a layer 24 zone may have stopped the tracking already.
+            if (m_matchVelocity != null)
+            {
+                Vector3 diff = m_matchVelocity.position - m_matchVelocityLastPos;
+                m_cycle.m_wheelRigidbody.AddForce(diff * m_matchVelocityFactor);
+                m_matchVelocityLastPos = m_matchVelocity.position;
+            }
             m_matchVelocity = null;
             m_forwardTorqueTimer = 0f;
         }

@@ -87,15 +87,17 @@ public class EndlessTests
     }
 
     [Fact]
-    public void TheRoadIsLaidEndToEndRecyclesTheOldestPairPastEightGrowsADryPoolAndLeapfrogsTheFloors()
+    public void TheRoadIsLaidEndToEndTiltedWithinRangeRecyclesTheOldestPairPastEightGrowsADryPoolAndLeapfrogsTheFloors()
     {
         StartRiding();
+        foreach (Patch pooled in Loader.GetComponentsInChildren<Patch>(true)) pooled.m_rotationRange = 5f;
         List<Patch> loaded = Loaded();
         for (float z = 2f; z < 210f; z += 2f)
         {
             List<Patch> before = loaded.ToList();
             MoveTo(z);
             Assert.True(loaded.Count <= 8 && Loader.m_currentPatch.transform.position.z - z >= 12f);
+            Assert.All(loaded, p => Assert.True(p.transform.up.y >= System.Math.Cos(5.01 * System.Math.PI / 180)));
             Assert.All(loaded, p => Assert.True(p.gameObject.activeSelf));
             for (int i = 1; i < loaded.Count; i++) Assert.Equal(loaded[i - 1].m_end.position.z, loaded[i].transform.position.z, 3);
             if (before.Count == 8 && loaded.Last() != before.Last())

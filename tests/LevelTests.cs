@@ -70,7 +70,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void FallComesOnlyPastTheFallAngle()
+    public void FallComesOnlyPastTheFallAngleAndAResetPutsTheRollingColliderBack()
     {
         Play.Level(3);
         Cycle cycle = Game.m_cycle;
@@ -81,6 +81,9 @@ public class LevelTests
         EngineHost.Frame();
         Assert.True(cycle.m_falling);
         Assert.Equal(Cycle.eSide.Backwards, cycle.m_fallDirection);
+        Game.m_level.Reset();
+        Assert.True(cycle.m_wheel.GetComponent<SphereCollider>().enabled);
+        Assert.False(cycle.m_wheel.GetComponent<MeshCollider>().enabled);
     }
 
     [Fact]

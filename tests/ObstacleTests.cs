@@ -209,13 +209,17 @@ public class ObstacleTests
     }
 
     [Fact]
-    public void AWheelOnAMovingSlabIsCarriedAtItsVelocity()
+    public void AWheelOnAMovingSlabIsCarriedAtItsVelocityAndLeavesItAfterItsZone()
     {
         Cycle cycle = Ride(8);
         Play.Send("MovingSlabTrigger", "OnTriggerEnter", "Wheel");
+        Play.Send("Wheel", "OnTriggerEnter", "MatchZone");
         Play.Send("Wheel", "OnCollisionEnter", "MovingSlab");
         EngineHost.Run(1f);
         Assert.True(cycle.m_wheelRigidbody.velocity.y > 0.15f);
+        Play.Send("Wheel", "OnTriggerExit", "MatchZone");
+        Play.Send("Wheel", "OnCollisionExit", "MovingSlab");
+        Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Exception"));
     }
 
     [Fact]
