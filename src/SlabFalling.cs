@@ -22,7 +22,7 @@ public class SlabFalling : Slab {
 	public override void OnCollisionEnter (Collision col)
 	{
 		// it hits the players
-		if (!m_aboutToFall && col.gameObject.layer == 9)
+		if (!m_aboutToFall && col.gameObject.layer == Constants.LayerTyre)
 		{
 			m_aboutToFall = true;
 			Invoke("ActivateRigidbody", m_timeToFall);
@@ -30,7 +30,7 @@ public class SlabFalling : Slab {
 			m_shaking.Play();
 		}
 		// it hits the ground, make noise
-		else if (col.gameObject.layer == 8)
+		else if (col.gameObject.layer == Constants.LayerLevel)
 		{
 			// Layer 8 impacts above 2 units per second play the fall sound.
 			if (col.relativeVelocity.magnitude > 2)

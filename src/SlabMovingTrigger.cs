@@ -10,7 +10,7 @@ public class SlabMovingTrigger : MonoBehaviour
     /// </summary>
     public virtual void OnTriggerEnter(Collider col)
     {
-        if (col.gameObject.layer == 9)
+        if (col.gameObject.layer == Constants.LayerTyre)
         {
             m_slabToTrigger.Trigger();
         }

@@ -39,6 +39,6 @@ public class SlabPendulam : Slab
     /// </summary>
     public override void OnTriggerEnter(Collider col)
     {
-        if (col.gameObject.layer == 9) {}
+        if (col.gameObject.layer == Constants.LayerTyre) {}
     }
 }

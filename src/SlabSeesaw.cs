@@ -110,7 +110,7 @@ public class SlabSeesaw : Slab
     /// </summary>
     public override void OnTriggerEnter(Collider col)
     {
-        if (col.gameObject.layer == 9)
+        if (col.gameObject.layer == Constants.LayerTyre)
         {
             m_push = false;
         }

@@ -25,7 +25,7 @@ public class SlabSeesawSounds : MonoBehaviour
     public virtual void OnCollisionEnter(Collision col)
     {
         // The stop sound only plays on contact with layer 27.
-        if (col.gameObject.layer == 27)
+        if (col.gameObject.layer == Constants.LayerSeesaw)
         {
             m_stopSound.Play();
         }

@@ -38,7 +38,7 @@ public class TutorialSupporterTouch : MonoBehaviour {
 	}
 
     void OnCollisionEnter(Collision collisionInfo) {
-        if (collisionInfo.gameObject.layer == 15 || collisionInfo.gameObject.layer == 16) {
+        if (collisionInfo.gameObject.layer == Constants.LayerSlab || collisionInfo.gameObject.layer == Constants.LayerSlabDynamic) {
             // Counted per contact so several touching bodies keep the hint up until the last one
             // leaves.
             m_touchCount++;
@@ -50,7 +50,7 @@ public class TutorialSupporterTouch : MonoBehaviour {
     }
 
     void OnCollisionExit(Collision collisionInfo) {
-        if (collisionInfo.gameObject.layer == 15 || collisionInfo.gameObject.layer == 16) {
+        if (collisionInfo.gameObject.layer == Constants.LayerSlab || collisionInfo.gameObject.layer == Constants.LayerSlabDynamic) {
             m_touchCount--;
             if (m_touchCount < 1 && m_animator != null) {
                 m_animator.SetInteger("State", 2);

@@ -34,7 +34,7 @@ public class Tyre : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == 20)
+        if (other.gameObject.layer == Constants.LayerRotator)
         {
             Rotator r = other.gameObject.GetComponent<Rotator>();
             // Skips a rotator until m_reactivateAfter seconds have passed since it last activated.
@@ -43,13 +43,13 @@ public class Tyre : MonoBehaviour
                 GameManager.Instance.m_cycle.AttachToRotator(r);
             }
         }
-        else if (other.gameObject.layer == 18)
+        else if (other.gameObject.layer == Constants.LayerStar)
         {
             other.gameObject.GetComponent<Star>().Picked();
 
             GameManager.Instance.m_hud.GainStar();
         }
-        else if (other.gameObject.layer == 19)
+        else if (other.gameObject.layer == Constants.LayerJewel)
         {
             // The finish only counts while riding; after the switch to JUMP_OFF, a second entry
             // does nothing.
@@ -61,41 +61,41 @@ public class Tyre : MonoBehaviour
                 GameManager.Instance.m_level.Won();
             }
         }
-        else if (other.gameObject.layer == 21)
+        else if (other.gameObject.layer == Constants.LayerShocker)
         {
             other.GetComponent<Shocker>().CharIn();
         }
-        else if (other.gameObject.layer == 22)
+        else if (other.gameObject.layer == Constants.LayerPortal)
         {
             // m_stablize counts stabilising contacts; portals and layer 23 set it to 1, layer 16
             // contacts add one, Destablize removes one.
             m_stablize = 1;
             m_cycle.AttachToPortal(other.transform.parent.GetComponent<Portal>());
         }
-        else if (other.gameObject.layer == 23)
+        else if (other.gameObject.layer == Constants.LayerPortalExit)
         {
             m_stablize = 1;
         }
-        else if (other.gameObject.layer == 24)
+        else if (other.gameObject.layer == Constants.LayerMatchVelocity)
         {
             m_matchVelocity = other.transform;
             m_matchVelocityLastPos = m_matchVelocity.position;
         }
-        else if (other.gameObject.layer == 25)
+        else if (other.gameObject.layer == Constants.LayerStopper)
         {
             m_cycle.ApplyBreak();
             // Destroyed so this pickup brakes only once.
             GameObject.Destroy(other.gameObject);
         }
-        else if (other.gameObject.layer == 28)
+        else if (other.gameObject.layer == Constants.LayerCoin)
         {
             other.gameObject.GetComponent<Coin>().Pop();
         }
-        else if (other.gameObject.layer == 29)
+        else if (other.gameObject.layer == Constants.LayerLeanForward)
         {
             m_leanForward = true;
         }
-        else if (other.gameObject.layer == 26)
+        else if (other.gameObject.layer == Constants.LayerPendulam)
         {
             other.gameObject.transform.GetComponentInParent<SlabPendulam>().Activate();
         }
@@ -104,7 +104,7 @@ public class Tyre : MonoBehaviour
     private void OnTriggerExit(Collider other)
     {
 
-        if (other.gameObject.layer == 21)
+        if (other.gameObject.layer == Constants.LayerShocker)
         {
             if (GameManager.Instance.m_hud.m_endless)
             {
@@ -112,18 +112,18 @@ public class Tyre : MonoBehaviour
             }
             other.GetComponent<Shocker>().CharOut();
         }
-        else if (other.gameObject.layer == 23)
+        else if (other.gameObject.layer == Constants.LayerPortalExit)
         {
             // Sets the count to zero even while layer 16 contacts remain; zeroing the timer
             // re-arms the forward torque.
             m_stablize = 0;
             m_forwardTorqueTimer = 0;
         }
-        else if (other.gameObject.layer == 24)
+        else if (other.gameObject.layer == Constants.LayerMatchVelocity)
         {
             m_matchVelocity = null;
         }
-        else if (other.gameObject.layer == 29)
+        else if (other.gameObject.layer == Constants.LayerLeanForward)
         {
             m_leanForward = false;
         }
@@ -131,15 +131,15 @@ public class Tyre : MonoBehaviour
 
     private void OnCollisionEnter(Collision collisionInfo)
     {
-        if (collisionInfo.gameObject.layer == 8)
+        if (collisionInfo.gameObject.layer == Constants.LayerLevel)
         {
             GameManager.Instance.m_cycle.Fall(Cycle.eSide.Forward, Vector3.zero);
         }
-        else if (collisionInfo.gameObject.layer == 20)
+        else if (collisionInfo.gameObject.layer == Constants.LayerRotator)
         {
             m_rotator = collisionInfo.gameObject.transform;
         }
-        else if (collisionInfo.gameObject.layer == 16)
+        else if (collisionInfo.gameObject.layer == Constants.LayerSlabDynamic)
         {
             if (GameManager.Instance.m_hud.m_endless)
             {
@@ -151,7 +151,7 @@ public class Tyre : MonoBehaviour
             // match.
             m_stablize++;
         }
-        else if (collisionInfo.gameObject.layer == 26)
+        else if (collisionInfo.gameObject.layer == Constants.LayerPendulam)
         {
             if (GameManager.Instance.m_hud.m_endless)
             {
@@ -164,16 +164,16 @@ public class Tyre : MonoBehaviour
 
     private void OnCollisionExit(Collision collisionInfo)
     {
-        if (collisionInfo.gameObject.layer == 16)
+        if (collisionInfo.gameObject.layer == Constants.LayerSlabDynamic)
         {
 
             Destablize();
         }
-        else if (collisionInfo.gameObject.layer == 20)
+        else if (collisionInfo.gameObject.layer == Constants.LayerRotator)
         {
             m_rotator = null;
         }
-        else if (collisionInfo.gameObject.layer == 26)
+        else if (collisionInfo.gameObject.layer == Constants.LayerPendulam)
         {
             m_pendulam = null;
             m_forwardTorqueTimer = 0;
