@@ -10,7 +10,7 @@ public class EventReceiver : MonoBehaviour
     public void OnEndlessPressed()
     {
         // Endless mode is requested by setting level number 99999 before loading.
-        GameManager.Instance.m_levelNumber = 99999;
+        GameManager.Instance.m_levelNumber = Constants.EndlessLevelIndex;
         GameManager.Instance.m_guiManager.RequestState(GuiManager.eState.Loading);
     }
 

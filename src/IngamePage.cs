@@ -22,7 +22,7 @@ public class IngamePage : MonoBehaviour {
 
     public void OnRestartPressedEndlessND() {
         // 99999 is the marker LoadingPage uses to pick the endless scene.
-        m_loading.m_loadLevel = 99999;
+        m_loading.m_loadLevel = Constants.EndlessLevelIndex;
         m_loading.gameObject.SetActive(true);
     }
 

@@ -32,7 +32,7 @@ public class Level : MonoBehaviour
 	public void Won()
 	{
 		// Hat indices 0 to 16 are valid; -1 or any out-of-range value means no hat for this level.
-		if (m_hatToUnlock >= 0 && m_hatToUnlock < 17)
+		if (m_hatToUnlock >= 0 && m_hatToUnlock < Constants.HatCount)
 		{
 			PlayerPrefs.SetInt("HatLock" + m_hatToUnlock, 0);
 			if (GameManager.Instance.AutoSwitchHats)
@@ -63,7 +63,7 @@ public class Level : MonoBehaviour
 	
 	private void LoadHats()
 	{
-		if (m_hatToUnlock < 0 || m_hatToUnlock >= 17)
+		if (m_hatToUnlock < 0 || m_hatToUnlock >= Constants.HatCount)
 		{
 			return;
 		}
@@ -85,7 +85,7 @@ public class Level : MonoBehaviour
 	public void Reset()
 	{
 		m_cycleGO.transform.parent = GameManager.Instance.m_firstBlock.m_cycleSpawnPoint;
-		m_cycleGO.transform.localPosition = Vector3.zero + new Vector3(0f,0.19f,0f);
+		m_cycleGO.transform.localPosition = Vector3.zero + new Vector3(0f,Constants.WheelRadius,0f);
 		m_cycleGO.transform.localRotation = Quaternion.identity;
 
 		m_cycleGO.transform.parent = null;

@@ -30,7 +30,7 @@ public class LoadingPage : MonoBehaviour {
                 // Loading fires every frame after the first second until the scene changes.
                 Application.LoadLevel("MainMenu");
             }
-            else if (m_loadLevel == 99999) {
+            else if (m_loadLevel == Constants.EndlessLevelIndex) {
                 Application.LoadLevel("GameEndless");
             }
             else {
