@@ -290,31 +290,31 @@ public class LevelLoaderEndless : MonoBehaviour
 			// spawn one pipe
 			if( r > 40)
 			{
-				p = m_patches[3];
+				p = m_patches[(int)ePatchTypes.Hard];
 			} else if(r > 10)
 			{
-				p = m_patches[2];
+				p = m_patches[(int)ePatchTypes.Medium];
 			} else {
-				p = m_patches[1];
+				p = m_patches[(int)ePatchTypes.Easy];
 			}
 		} else if(game.m_character.m_transform.position.z > m_disMedium){
 
 			// spawn one pipe
 			if( r > 20)
 			{
-				p = m_patches[2];
+				p = m_patches[(int)ePatchTypes.Medium];
 			} else {
-				p = m_patches[1];
+				p = m_patches[(int)ePatchTypes.Easy];
 			}
 
 		} else {
-			p = m_patches[1];
+			p = m_patches[(int)ePatchTypes.Easy];
 		}
 
 		AddPatch(p.CloneRandom());
 
 		// spawn one platform
-		AddPatch(m_patches[0].CloneRandom());
+		AddPatch(m_patches[(int)ePatchTypes.Filler].CloneRandom());
 
 		// A trap patch and a filler are added per call, so the oldest two are removed once more
 		// than eight are live.
