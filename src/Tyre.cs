@@ -253,7 +253,7 @@ public class Tyre : MonoBehaviour
             Vector3 diff = m_matchVelocity.position - m_matchVelocityLastPos;
             // Force scales with the distance moved since the last step, so it depends on the fixed
             // timestep.
-            m_cycle.m_wheelRigidbody.AddForce(new Vector3(diff.x, diff.y, diff.z) * m_matchVelocityFactor);
+            m_cycle.m_wheelRigidbody.AddForce(diff * m_matchVelocityFactor);
             m_matchVelocityLastPos = m_matchVelocity.position;
         }
 
