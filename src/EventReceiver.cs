@@ -53,15 +53,15 @@ public class EventReceiver : MonoBehaviour
     public void OnLanguagePressed()
     {
         // Steps to the next language. Only two are cycled: index 2 or higher wraps to English.
-        int numLanges = (int)GameManager.Instance.Language;
-        numLanges++;
-        if ( numLanges >= 2 )
+        int languageIndex = (int)GameManager.Instance.Language;
+        languageIndex++;
+        if ( languageIndex >= 2 )
         {
             GameManager.Instance.Language = GameManager.eLanguage.English;
         }
         else
         {
-            GameManager.Instance.Language = (GameManager.eLanguage)numLanges;
+            GameManager.Instance.Language = (GameManager.eLanguage)languageIndex;
         }
     }
 
