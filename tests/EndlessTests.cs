@@ -6,7 +6,7 @@ using Xunit;
 using PT = LevelLoaderEndless.ePatchTypes;
 
 /// <summary>
-/// Jobs 10-11 (endless road, endless goals) through the example's GameEndless scene, then the rules they rest on.
+/// The endless road and its goals through the example's GameEndless scene, then the rules they rest on.
 /// </summary>
 public class EndlessTests
 {

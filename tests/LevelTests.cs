@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4-7: play a level, ride, finish it, stars.</summary>
+/// <summary>Playing a level: the ride, the finish and the stars.</summary>
 public class LevelTests
 {
     static GameManager Game => GameManager.Instance;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-3 (menu, character shop, hats) through the example's MainMenu scene, then the rules they rest on.
+/// The menu, the character shop and the hats through the example's MainMenu scene, then the rules they rest on.
 /// </summary>
 public class MenuTests
 {

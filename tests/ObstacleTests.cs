@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 12 (obstacles) through the example's levels (LevelContent: level 4 rotator and stopper, 5 portal,
+/// The obstacles through the example's levels (LevelContent: level 4 rotator and stopper, 5 portal,
 /// 6 shocker and falling slab, 7 seesaw, 8 pendulum and moving slab, 9 lean-forward zone), with the
 /// contacts the physics engine would report, then the rules the obstacles rest on.
 /// </summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8-9: pause and the physics settings page.</summary>
+/// <summary>The pause and the physics settings page.</summary>
 public class PauseTests
 {
     static GameManager Game => GameManager.Instance;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 13 (the tutorial, level 0 of GameLoader) and 14 (the camera's image effects) through the
+/// The tutorial (level 0 of GameLoader) and the camera's image effects through the
 /// example's scenes, then the rules they rest on.
 /// </summary>
 public class TutorialTests
