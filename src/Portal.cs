@@ -29,17 +29,17 @@ public class Portal : MonoBehaviour {
 	{
 		switch(state)
 		{
-		case 0:
+		case (int)eState.Idle:
 			m_teleporter.position = m_originalTeleporterPos;
 			m_rotateEntry.enabled = false;
 			m_rotateExit.enabled = false;
 			break;
-		case 1:
+		case (int)eState.AttractingBike:
 			m_sound.Play();
 			m_rotateEntry.enabled = true;
 			m_rotateExit.enabled = true;
 			break;
-		case 2:
+		case (int)eState.Teleporting:
 			GameManager.Instance.m_character.SetAnimationSpeed(0);
 			m_teleporter.GetComponentInChildren<SkinnedMeshRenderer>().enabled = false;
 			MeshRenderer[] meshes = m_teleporter.GetComponentsInChildren<MeshRenderer>();
@@ -58,19 +58,19 @@ public class Portal : MonoBehaviour {
 
 		switch (m_state)
 		{
-		case 0:// nothing;
+		case (int)eState.Idle:// nothing;
 			break;
-		case 1:// moving to entry
+		case (int)eState.AttractingBike:// moving to entry
 			Vector3 target = m_entry.position + Vector3.up*0.6f;
 			// Lerp by deltaTime slows near the target, so reaching it relies on the 0.3 and 0.1
 			// thresholds.
 			m_teleporter.position = Vector3.Lerp(m_teleporter.position, target, Time.deltaTime);
 			if ((m_teleporter.position-target).magnitude < 0.3f)
 			{
-				SetState(2);
+				SetState((int)eState.Teleporting);
 			}
 			break;
-		case 2: // moving to exit
+		case (int)eState.Teleporting: // moving to exit
 			target = m_exit.position + Vector3.up*0.6f;
 			m_teleporter.position = Vector3.Lerp(m_teleporter.position, target, Time.deltaTime);
 			if ((m_teleporter.position-target).magnitude < 0.1f)
@@ -85,7 +85,7 @@ public class Portal : MonoBehaviour {
 				// The cycle is released before the state returns to 0, which puts the teleporter
 				// back at its start.
 				GameManager.Instance.m_cycle.DetachFromPortal(this);
-				SetState(0);
+				SetState((int)eState.Idle);
 			}
 			break;
 		default: break;
