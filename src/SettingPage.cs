@@ -30,7 +30,7 @@ public class SettingPage : MonoBehaviour
     }
 
     /// <summary>
-    /// Indexes are hard-coded in this class: entries 0 to 5 must follow the eSliderType order, from
+    /// Indexed by eSliderType: entries 0 to 5 must follow the eSliderType order, from
     /// FallAngle to ForceMax, and the array needs at least six entries.
     /// </summary>
     public SliderSettings[] m_sliders;
@@ -38,17 +38,17 @@ public class SettingPage : MonoBehaviour
     public void OnResetPressed()
     {
         GameManager.Instance.FallArea = GameManager.Instance.FallAreaDefault;
-        m_sliders[0].SetValue( GameManager.Instance.FallAreaDefault );
+        m_sliders[(int)eSliderType.FallAngle].SetValue( GameManager.Instance.FallAreaDefault );
         GameManager.Instance.StabilityFactor = GameManager.Instance.StabilityFactorDefault;
-        m_sliders[1].SetValue( GameManager.Instance.StabilityFactorDefault );
+        m_sliders[(int)eSliderType.StabilityFactor].SetValue( GameManager.Instance.StabilityFactorDefault );
         GameManager.Instance.SeatCounterPush = GameManager.Instance.SeatCounterPushDefault;
-        m_sliders[2].SetValue( GameManager.Instance.SeatCounterPushDefault );
+        m_sliders[(int)eSliderType.SeatCounterPush].SetValue( GameManager.Instance.SeatCounterPushDefault );
         GameManager.Instance.SeatCounterPushBack = GameManager.Instance.SeatCounterPushBackDefault;
-        m_sliders[3].SetValue( GameManager.Instance.SeatCounterPushBackDefault );
+        m_sliders[(int)eSliderType.SeatCounterPushBack].SetValue( GameManager.Instance.SeatCounterPushBackDefault );
         GameManager.Instance.Force = GameManager.Instance.ForceDefault;
-        m_sliders[4].SetValue( GameManager.Instance.ForceDefault );
+        m_sliders[(int)eSliderType.Force].SetValue( GameManager.Instance.ForceDefault );
         GameManager.Instance.ForceMax = GameManager.Instance.ForceMaxDefault;
-        m_sliders[5].SetValue( GameManager.Instance.ForceMaxDefault );
+        m_sliders[(int)eSliderType.ForceMax].SetValue( GameManager.Instance.ForceMaxDefault );
         // Reloads every slider from GameManager, so the sliders end on the stored values just
         // written.
         OnEnable();
@@ -75,12 +75,12 @@ public class SettingPage : MonoBehaviour
 
     void OnEnable()
     {
-        m_sliders[0].SetValue( GameManager.Instance.FallArea );
-        m_sliders[1].SetValue( GameManager.Instance.StabilityFactor );
-        m_sliders[2].SetValue( GameManager.Instance.SeatCounterPush );
-        m_sliders[3].SetValue( GameManager.Instance.SeatCounterPushBack );
-        m_sliders[4].SetValue( GameManager.Instance.Force );
-        m_sliders[5].SetValue( GameManager.Instance.ForceMax );
+        m_sliders[(int)eSliderType.FallAngle].SetValue( GameManager.Instance.FallArea );
+        m_sliders[(int)eSliderType.StabilityFactor].SetValue( GameManager.Instance.StabilityFactor );
+        m_sliders[(int)eSliderType.SeatCounterPush].SetValue( GameManager.Instance.SeatCounterPush );
+        m_sliders[(int)eSliderType.SeatCounterPushBack].SetValue( GameManager.Instance.SeatCounterPushBack );
+        m_sliders[(int)eSliderType.Force].SetValue( GameManager.Instance.Force );
+        m_sliders[(int)eSliderType.ForceMax].SetValue( GameManager.Instance.ForceMax );
     }
 
     /// <summary>
@@ -99,37 +99,37 @@ public class SettingPage : MonoBehaviour
     public void OnFallAngleChanged( float value )
     {
         GameManager.Instance.FallArea = value;
-        m_sliders[0].OnUpdate();
+        m_sliders[(int)eSliderType.FallAngle].OnUpdate();
     }
 
     public void OnStabilityFactorChanged( float value )
     {
         GameManager.Instance.StabilityFactor = value;
-        m_sliders[1].OnUpdate();
+        m_sliders[(int)eSliderType.StabilityFactor].OnUpdate();
     }
 
     public void OnSeatCounterPushChanged( float value )
     {
         GameManager.Instance.SeatCounterPush = value;
-        m_sliders[2].OnUpdate();
+        m_sliders[(int)eSliderType.SeatCounterPush].OnUpdate();
     }
 
     public void OnSeatCounterPushBackChanged( float value )
     {
         GameManager.Instance.SeatCounterPushBack = value;
-        m_sliders[3].OnUpdate();
+        m_sliders[(int)eSliderType.SeatCounterPushBack].OnUpdate();
     }
 
     public void OnForceChanged( float value )
     {
         GameManager.Instance.Force = value;
-        m_sliders[4].OnUpdate();
+        m_sliders[(int)eSliderType.Force].OnUpdate();
     }
 
     public void OnForceMaxChanged( float value )
     {
         GameManager.Instance.ForceMax = value;
-        m_sliders[5].OnUpdate();
+        m_sliders[(int)eSliderType.ForceMax].OnUpdate();
     }
 
     void Awake()
